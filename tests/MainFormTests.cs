@@ -65,6 +65,19 @@ namespace Lab03.Tests
                 Set(form, "mAngle", 350);
                 Call(form, "mTimer_Elapsed", null, null);
                 Assert.Equal(0, Get(form, "mAngle"));
+
+                // A real tick reaches the form on its own thread, not on a pool thread.
+                var timer = (System.Timers.Timer)Get(form, "mTimer");
+                int tickThread = 0;
+                timer.Elapsed += (s, e) => tickThread = Environment.CurrentManagedThreadId;
+                timer.Start();
+                for (int i = 0; i < 200 && tickThread == 0; i++)
+                {
+                    System.Threading.Thread.Sleep(10);
+                    Application.DoEvents();
+                }
+                timer.Stop();
+                Assert.Equal(Environment.CurrentManagedThreadId, tickThread);
             }
         }
 

@@ -19,6 +19,7 @@ namespace Lab03
 
             mTimer = new System.Timers.Timer();
             mTimer.AutoReset = true;
+            mTimer.SynchronizingObject = this;
             mTimer.Elapsed += mTimer_Elapsed;
             // Each tick advances the wedge 10 degrees, so a full turn takes nominally 36 ticks,
             // about 720 ms.
