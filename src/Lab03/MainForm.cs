@@ -18,6 +18,8 @@ namespace Lab03
             InitializeComponent();
 
             mTimer = new System.Timers.Timer();
+            components = new System.ComponentModel.Container();
+            components.Add(mTimer);
             mTimer.AutoReset = true;
             mTimer.SynchronizingObject = this;
             mTimer.Elapsed += mTimer_Elapsed;
