@@ -55,9 +55,8 @@ namespace Lab03
         {
             Graphics g = e.Graphics;
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            // Line ends come from the clip rectangle, which equals the client area after a full
-            // Invalidate.
-            Rectangle area = e.ClipRectangle;
+            // Line ends come from the client area, also when only a part of it is repainted.
+            Rectangle area = this.ClientRectangle;
 
             // Lines from mouse location to edge
             g.DrawLine(Pens.Black, mMousePt, new Point(area.Left, area.Top));
